@@ -37,9 +37,10 @@ namespace KNmReingWCF
         private int Procesar(string pStLlamada, object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
             Llamada(pStLlamada, pDataIN);
-            pDataOUT = Vacio(pDataIN) ? null : ConEmpresa(pDataIN);
-            pStError = Vacio(pDataIN) ? "Dato requerido" : "";
-            return Vacio(pDataIN) ? 1 : 0;
+            bool lBoVacio = Vacio(pDataIN);
+            pDataOUT = lBoVacio ? null : ConEmpresa(pDataIN);
+            pStError = lBoVacio ? "Dato requerido" : "";
+            return lBoVacio ? 1 : 0;
         }
 
         public int ProgramLogin(object[] pDataIN, out object[] pDataOUT, out string pStError)
