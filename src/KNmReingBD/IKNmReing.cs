@@ -7,7 +7,7 @@ namespace KNmReingBD
     [Guid("F02EF8B1-4155-4E20-BE49-36FA474F3EC1")]
     public interface IKNmReing
     {
-        void Set_Appserver( string valueA, string valueB );
+        void Set_Appserver( string pStServidor, string pStPuerto );
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();

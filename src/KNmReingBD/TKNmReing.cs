@@ -17,25 +17,25 @@ namespace KNmReingBD
         private object g_data_in = null;
         private object g_data_out = null;
         private string g_Txterror = null;
-        private string g_valueA = null;
-        private string g_valueB = null;
+        private string g_Servidor = null;
+        private string g_Puerto = null;
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
         public KNmReing() { }
 
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB );
+            Set_Appserver(g_Servidor, g_Puerto );
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string pStServidor, string pStPuerto)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_Servidor = pStServidor;
+            g_Puerto = pStPuerto;
 
-            com = new KactusDiscovery.ServiceWrapper<IKNmReingWCF>(valueA, valueB).Channel;
+            com = new KactusDiscovery.ServiceWrapper<IKNmReingWCF>(pStServidor, pStPuerto).Channel;
         }
 
         public object AS_ApplyUpdates(System.String ProviderName, object Delta, System.Int32 MaxErrors, out System.Int32 ErrorCount, ref object OwnerData)

@@ -5,16 +5,16 @@ namespace KactusDiscovery
 {
     /// <summary>
     /// Abre el canal WCF del contrato T contra el servidor de aplicaciones Kactus:
-    /// net.tcp://{valueA}:{valueB}/{nombre de T sin la I inicial}.
+    /// net.tcp://{pStServidor}:{pStPuerto}/{nombre de T sin la I inicial}.
     /// </summary>
     public class ServiceWrapper<T>
     {
         private T g_channel;
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string pStServidor, string pStPuerto)
         {
             string lStServicio = typeof(T).Name.StartsWith("I") ? typeof(T).Name.Substring(1) : typeof(T).Name;
-            EndpointAddress lDireccion = new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + lStServicio);
+            EndpointAddress lDireccion = new EndpointAddress("net.tcp://" + pStServidor + ":" + pStPuerto + "/" + lStServicio);
             ChannelFactory<T> lFactory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), lDireccion);
             g_channel = lFactory.CreateChannel();
         }
