@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Microsoft.Win32;
-using System.ServiceModel;
 using KNmReingBD.ServiceReference;
 
 namespace KNmReingBD
@@ -40,11 +38,9 @@ namespace KNmReingBD
 
         public object AS_ApplyUpdates(System.String ProviderName, object Delta, System.Int32 MaxErrors, out System.Int32 ErrorCount, ref object OwnerData)
         {
-            object lstObjcts = null;
             try
             {
-                lstObjcts = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return lstObjcts ?? System.DBNull.Value; ;
+                return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? System.DBNull.Value;
             }
             catch (System.ServiceModel.FaultException fex)
             {
@@ -53,14 +49,12 @@ namespace KNmReingBD
             catch (System.ServiceModel.CommunicationException cex)
             {
                 InicializaServer();
-                lstObjcts = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return lstObjcts ?? System.DBNull.Value; ;
+                return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? System.DBNull.Value;
             }
             catch (System.TimeoutException tex)
             {
                 InicializaServer();
-                lstObjcts = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return lstObjcts ?? System.DBNull.Value; ;
+                return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? System.DBNull.Value;
             }
             catch (System.Exception ex)
             {
@@ -73,7 +67,7 @@ namespace KNmReingBD
             CommandText = CommandText == null ? "" : CommandText;
             Params = Params is System.DBNull ? "" : Params;
             object[] odParams;
-            if (Params is object[] && !(Params is System.DBNull))
+            if (Params is object[])
                 odParams = (object[])Params;
             else
                 odParams = new object[] { Params };                
@@ -384,9 +378,7 @@ namespace KNmReingBD
         {
             try
             {
-                object[] pdata_in = (object[])pDataIN;
-                int rCode = com.GenerarRMT(pdata_in);
-                return rCode;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException fex)
             {
@@ -410,8 +402,7 @@ namespace KNmReingBD
         {
             try
             {
-                object[] pdata_in = (object[])pDataIN;
-                com.AsignaEmpresa(pdata_in);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException fex)
             {
