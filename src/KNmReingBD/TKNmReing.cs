@@ -46,12 +46,12 @@ namespace KNmReingBD
             {
                 throw new COMException(fex.Message);
             }
-            catch (System.ServiceModel.CommunicationException cex)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? System.DBNull.Value;
             }
-            catch (System.TimeoutException tex)
+            catch (System.TimeoutException)
             {
                 InicializaServer();
                 return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? System.DBNull.Value;
@@ -81,14 +81,14 @@ namespace KNmReingBD
             {
                 throw new COMException(fex.Message);
             }
-            catch (System.ServiceModel.CommunicationException cex)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 object lstObjcts = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref odParams, ref OwnerData);
                 Params = "";
                 return lstObjcts;
             }
-            catch (System.TimeoutException tex)
+            catch (System.TimeoutException)
             {
                 InicializaServer();
                 object lstObjcts = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref odParams, ref OwnerData);
@@ -117,7 +117,7 @@ namespace KNmReingBD
             {
                 throw new COMException(fex.Message);
             }
-            catch (System.ServiceModel.CommunicationException cex)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 return com.AS_DataRequest(ProviderName, pdata_in);
@@ -142,7 +142,7 @@ namespace KNmReingBD
             {
                 throw new COMException(fex.Message);
             }
-            catch (System.ServiceModel.CommunicationException cex)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetProviderNames();
@@ -167,7 +167,7 @@ namespace KNmReingBD
             {
                 throw new COMException(fex.Message);
             }
-            catch (System.ServiceModel.CommunicationException cex)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetParams(ProviderName, ref OwnerData);
@@ -192,7 +192,7 @@ namespace KNmReingBD
             {
                 throw new COMException(fex.Message);
             }
-            catch (System.ServiceModel.CommunicationException cex)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
@@ -437,7 +437,7 @@ namespace KNmReingBD
             {
                 throw new COMException(fex.Message);
             }
-            catch (System.ServiceModel.CommunicationException cex)
+            catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
                 pdata_in = (object[])pDataIN;
@@ -446,7 +446,7 @@ namespace KNmReingBD
                 pDataOUT = pdata_out;
                 return rCode;                
             }
-            catch (System.TimeoutException tex)
+            catch (System.TimeoutException)
             {
                 InicializaServer();
                 pdata_in = (object[])pDataIN;
